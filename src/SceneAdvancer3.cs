@@ -1,0 +1,23 @@
+/*
+ * Loads the scene at build index 3 as soon as Return is pressed or any finger is touching the
+ * screen.
+ */
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class SceneAdvancer3 : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(Input.GetKeyDown(KeyCode.Return) || Input.touches.Length > 0)
+        {
+            SceneManager.LoadScene(3);
+        }
+    }
+}
