@@ -67,9 +67,10 @@ public class PlayerActor : MonoBehaviour
     }
 
     /// <summary>
-    /// PlayerNum counts from 1, so player 1 takes index 0 of GameLogic.PlayerColors.
+    /// PlayerNum counts from 1, and index 0 of GameLogic.PlayerColors is the neutral colour, so
+    /// player 1 takes index 1.
     /// </summary>
-    public Color PlayerColor { get { return GameLogic.PlayerColors[PlayerNum - 1]; } }
+    public Color PlayerColor { get { return GameLogic.PlayerColors[PlayerNum]; } }
 
     float LastTimeCrewLoaded = 0;
 
