@@ -19,7 +19,7 @@ public class TargetPlanet : MonoBehaviour
     private static readonly int RequiredCrewMin = 2;
     private static readonly float MaxDistanceDifficulty = 16;
 
-    private Random rand = new Random();
+    private System.Random rand = new System.Random();
     public List<Crew.CrewType> RequiredCrew = new List<Crew.CrewType>();
 
     public List<Sprite> PlanetSprites = new List<Sprite>();

@@ -110,7 +110,7 @@ namespace UnityEngine
     }
 
     // Seeded at start, so a run is repeatable.
-    public class Random
+    public static class Random
     {
         static System.Random generator = new System.Random(1);
 
