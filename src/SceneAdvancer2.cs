@@ -1,5 +1,5 @@
 /*
- * Loads the scene at build index 2 as soon as Return is pressed or any finger is touching the
+ * Loads the scene at build index 2 as soon as Return is pressed or a finger touches down on the
  * screen.
  */
 using UnityEngine;
@@ -15,7 +15,7 @@ public class SceneAdvancer2 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.Return) || Input.touches.Length > 0)
+        if(Input.GetKeyDown(KeyCode.Return) || (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Began))
         {
             SceneManager.LoadScene(2);
         }

@@ -25,8 +25,9 @@ public class JobTests
         Engine.Step(2);
         Assert.NotNull(One<SceneAdvancer2>());
         Input.SetKey(KeyCode.Return, false);
+        // A finger that stays down across the load skips no screen.
         Input.SetTouches(1);
-        Engine.Step();
+        Engine.Step(3);
         Input.SetTouches(0);
         Assert.NotNull(One<SceneAdvancer3>());
         Assert.Null(One<SceneAdvancer2>());

@@ -15,20 +15,31 @@ namespace UnityEngine
 
     public enum KeyCode { Return, LeftArrow, RightArrow }
 
-    public struct Touch { }
+    public enum TouchPhase { Began, Stationary }
+
+    public struct Touch { public TouchPhase phase; }
 
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<KeyCode, int> keysDown = new Dictionary<KeyCode, int>();
-        static int touchCount;
+        static int touchCount, touchFrame;
 
         public static float GetAxisRaw(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0; }
         public static bool GetButton(string buttonName) { return GetAxisRaw(buttonName) != 0; }
         public static bool GetKey(KeyCode key) { return keysDown.ContainsKey(key); }
         // True only in the frame the key went down.
         public static bool GetKeyDown(KeyCode key) { return keysDown.TryGetValue(key, out var f) && f == Engine.frame; }
-        public static Touch[] touches { get { return new Touch[touchCount]; } }
+        // Fingers that went down this frame have begun; after that they stay still.
+        public static Touch[] touches
+        {
+            get
+            {
+                var all = new Touch[touchCount];
+                for (int i = 0; i < touchCount; i++) all[i].phase = touchFrame == Engine.frame ? TouchPhase.Began : TouchPhase.Stationary;
+                return all;
+            }
+        }
 
         // host: an axis or button by name (a button is down while not 0), a key, the fingers down.
         public static void Set(string name, float value) { axes[name] = value; }
@@ -39,7 +50,11 @@ namespace UnityEngine
             else if (!keysDown.ContainsKey(key)) keysDown[key] = Engine.frame + 1;
         }
 
-        public static void SetTouches(int count) { touchCount = count; }
+        public static void SetTouches(int count)
+        {
+            if (touchCount == 0 && count > 0) touchFrame = Engine.frame + 1;
+            touchCount = count;
+        }
 
         internal static void Clear()
         {
