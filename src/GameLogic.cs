@@ -197,6 +197,7 @@ public class GameLogic : MonoBehaviour
             return;
         }
         MainCamera.orthographicSize = Mathf.Lerp(zoomStartMainCameraSize, zoomEndMainCameraSize, (Time.timeSinceLevelLoad - zoomStartTime ) / ZoomOutSeconds);
+        FogVisCamera.orthographicSize = Mathf.Lerp(zoomStartFogCameraSize, zoomEndFogCameraSize, (Time.timeSinceLevelLoad - zoomStartTime ) / ZoomOutSeconds);
     }
 
     private void updateZoomIn() {
@@ -205,6 +206,7 @@ public class GameLogic : MonoBehaviour
             return;
         }
         MainCamera.orthographicSize = Mathf.Lerp(zoomStartMainCameraSize, zoomEndMainCameraSize, (Time.timeSinceLevelLoad - zoomStartTime) / ZoomOutSeconds);
+        FogVisCamera.orthographicSize = Mathf.Lerp(zoomStartFogCameraSize, zoomEndFogCameraSize, (Time.timeSinceLevelLoad - zoomStartTime) / ZoomOutSeconds);
     }
 
     private void updateTimer() {

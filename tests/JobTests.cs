@@ -210,6 +210,7 @@ public class JobTests
         planets[1].RequiredCrew.Clear();
         Seconds(2.1f);
         Assert.Equal(7 * 10 / 6f, logic.MainCamera.orthographicSize, 0.1f);
+        Assert.Equal(7 * 10 / 6f, logic.FogVisCamera.orthographicSize, 0.1f);
         Assert.Equal(5, All<EnemyController>().Length);
 
         // Victory is checked before the zoom-out, which has no level after the last.
@@ -219,6 +220,7 @@ public class JobTests
         Assert.True(logic.GoodPlanet.gameObject.activeSelf);
         Assert.False(logic.BadPlanet.gameObject.activeSelf);
         Assert.Equal(7, logic.MainCamera.orthographicSize, 0.1f);
+        Assert.Equal(7, logic.FogVisCamera.orthographicSize, 0.1f);
         Assert.False(logic.DefeatText.gameObject.activeSelf);
     }
 
