@@ -22,6 +22,7 @@ public class EnemyEncounterController : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         var dude = collision.gameObject.GetComponent<ShipController>();
+        if (!dude) { return; }
         // The position is copied out before Destroy, so the explosion is placed from a saved value
         // rather than from the removed object.
         var position = dude.gameObject.transform.position;

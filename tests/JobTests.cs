@@ -253,6 +253,13 @@ public class JobTests
         pirate.speed = 0;
         Engine.Step();
         var at = pirate.transform.position;
+        // A body that is no ship passes through.
+        var body = new GameObject("Body");
+        body.AddComponent<Collider2D>();
+        body.AddComponent<Rigidbody2D>();
+        body.transform.position = at;
+        Engine.Step();
+        Assert.Null(One<ExplosionController>());
         var ship = Launch(at);
         Until(() => !ship);
         var explosion = One<ExplosionController>();
