@@ -21,12 +21,12 @@ public class EnemyEncounterController : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        var dude = collision.gameObject.GetComponent<ShipController>();
-        if (!dude) { return; }
+        var ship = collision.gameObject.GetComponent<ShipController>();
+        if (!ship) { return; }
         // The position is copied out before Destroy, so the explosion is placed from a saved value
         // rather than from the removed object.
-        var position = dude.gameObject.transform.position;
-        Destroy(dude.gameObject);
+        var position = ship.gameObject.transform.position;
+        Destroy(ship.gameObject);
         var explosion = Instantiate(ExplosionPrefab);
         explosion.gameObject.transform.position = position;
     }

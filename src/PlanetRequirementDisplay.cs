@@ -19,13 +19,13 @@ public class PlanetRequirementDisplay : MonoBehaviour
 
         // remove dead images
         int difference = this.GetComponentsInChildren<Image>().Length - tp.RequiredCrew.Count;
-        Image[] stupid;
+        Image[] images;
         if (difference > 0)
         {
-            stupid = this.GetComponentsInChildren<Image>(); ;
+            images = this.GetComponentsInChildren<Image>();
             for (int i = 0; i < difference; i++)
             {
-                Destroy(stupid[stupid.Length - 1 - i].gameObject);
+                Destroy(images[images.Length - 1 - i].gameObject);
             }
         }
         else if (difference < 0)
@@ -40,7 +40,7 @@ public class PlanetRequirementDisplay : MonoBehaviour
                 go.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(10, 10);
             }
         }
-        stupid = this.GetComponentsInChildren<Image>();
+        images = this.GetComponentsInChildren<Image>();
 
         // Set Sprites
         for (int i = 0; i < tp.RequiredCrew.Count; i++)
@@ -48,13 +48,13 @@ public class PlanetRequirementDisplay : MonoBehaviour
             switch(tp.RequiredCrew[i])
             {
                 case Crew.CrewType.Dog:
-                    stupid[i].sprite = DogIcon;
+                    images[i].sprite = DogIcon;
                     break;
                 case Crew.CrewType.Cat:
-                    stupid[i].sprite = CatIcon;
+                    images[i].sprite = CatIcon;
                     break;
                 case Crew.CrewType.Frog:
-                    stupid[i].sprite = FrogIcon;
+                    images[i].sprite = FrogIcon;
                     break;
                 default:
                     break;
