@@ -30,8 +30,8 @@ public class CrewSpawner : MonoBehaviour
         cr.PlayerNum = playerNum;
         // The random 0 to 360 degree value spins the crew about z, the 2D axis; its position stays
         // as instantiated.
-        float yRotation = Random.Range(0f, 360f);
-        cr.transform.SetPositionAndRotation(cr.transform.position, Quaternion.Euler(0, 0, yRotation));
+        float zRotation = Random.Range(0f, 360f);
+        cr.transform.SetPositionAndRotation(cr.transform.position, Quaternion.Euler(0, 0, zRotation));
         cr.CType = ct;
         return cr;
     }

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class WalkingCrew : MonoBehaviour
 {
-    GameObject ReticleRenderer;
+    GameObject CrewContainer;
     public float FiringAngle = 0;
     
     void Start()
@@ -30,7 +30,7 @@ public class WalkingCrew : MonoBehaviour
         {
             if (go.name == "CrewContainer")
             {
-                ReticleRenderer = go.gameObject;
+                CrewContainer = go.gameObject;
             }
         }
     }
@@ -51,12 +51,12 @@ public class WalkingCrew : MonoBehaviour
  
     void LateUpdate()
     {
-        if(ReticleRenderer)
+        if(CrewContainer)
         {
             float angle = FiringAngle;
             // Turning by (90 - angle) about -z equals turning by (angle - 90) about +z, so
             // FiringAngle 0 gives -90 degrees.
-            ReticleRenderer.transform.rotation = Quaternion.AngleAxis(-1 * angle + 90 ,-1 * Vector3.forward*3);
+            CrewContainer.transform.rotation = Quaternion.AngleAxis(-1 * angle + 90 ,-1 * Vector3.forward*3);
         }
     }
 }
