@@ -40,9 +40,7 @@ public class EnemyController : MonoBehaviour
         Controller c = GetComponent<Controller>();
         if (c)
         {
-            float h_axis = c.h_axis;
-            float v_axis = c.v_axis;
-            Vector3 direction = new Vector3(h_axis, v_axis, 0.0f);
+            Vector3 direction = new Vector3(c.h_axis, c.v_axis, 0.0f);
             return direction.normalized;
         }
 
@@ -61,10 +59,9 @@ public class EnemyController : MonoBehaviour
         // With semiMajor 2 the semi-axes are 1 * 3 * 2 = 6 and 1 * 3 * 1 = 3.
         float currentSemiMajor = radiusScalar * semiMajor;
         float currentSemiMinor = radiusScalar * semiMinor;
-        Vector2 result = new Vector2(X + (currentSemiMajor * MCos(alpha)) * MCos(tiltAngle) - (currentSemiMinor * MSin(alpha)) * MSin(tiltAngle),
+        return new Vector2(X + (currentSemiMajor * MCos(alpha)) * MCos(tiltAngle) - (currentSemiMinor * MSin(alpha)) * MSin(tiltAngle),
                                           Y + (currentSemiMajor * MCos(alpha)) * MSin(tiltAngle) + (currentSemiMinor * MSin(alpha)) * MCos(tiltAngle)
                                           ) * -1 + AngleToVector(tiltAngle)*currentSemiMajor;
-        return result;
     }
 
     void Update()

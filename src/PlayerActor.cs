@@ -81,9 +81,7 @@ public class PlayerActor : MonoBehaviour
         Controller c = GetComponent<Controller>();
         if (c)
         {
-            float h_axis = c.h_axis;
-            float v_axis = c.v_axis;
-            Vector3 direction = new Vector3(h_axis, v_axis, 0.0f);
+            Vector3 direction = new Vector3(c.h_axis, c.v_axis, 0.0f);
             return direction.normalized;
         }
 
@@ -235,9 +233,7 @@ public class PlayerActor : MonoBehaviour
     {
         if(ReticleRenderer)
         {
-            float angle = FiringAngle;
-            
-            ReticleRenderer.transform.rotation = Quaternion.AngleAxis(-1 * angle + 90 ,-1 * Vector3.forward*3);
+            ReticleRenderer.transform.rotation = Quaternion.AngleAxis(-1 * FiringAngle + 90 ,-1 * Vector3.forward*3);
         }
     }
 }

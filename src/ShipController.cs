@@ -34,9 +34,7 @@ public class ShipController : MonoBehaviour
         Controller c = GetComponent<Controller>();
         if (c)
         {
-            float h_axis = c.h_axis;
-            float v_axis = c.v_axis;
-            Vector3 direction = new Vector3(h_axis, v_axis, 0.0f);
+            Vector3 direction = new Vector3(c.h_axis, c.v_axis, 0.0f);
             return direction.normalized;
         }
 
@@ -58,10 +56,9 @@ public class ShipController : MonoBehaviour
         float currentSemiMinor = radiusScalar * semiMinor;
         // At alpha 0 the ellipse term and the added tilt vector cancel, leaving (-X, -Y), so the
         // ellipse passes through the point PlayerActor stored mirrored.
-        Vector2 result = new Vector2(X + (currentSemiMajor * MCos(alpha)) * MCos(tiltAngle) - (currentSemiMinor * MSin(alpha)) * MSin(tiltAngle),
+        return new Vector2(X + (currentSemiMajor * MCos(alpha)) * MCos(tiltAngle) - (currentSemiMinor * MSin(alpha)) * MSin(tiltAngle),
                                           Y + (currentSemiMajor * MCos(alpha)) * MSin(tiltAngle) + (currentSemiMinor * MSin(alpha)) * MCos(tiltAngle)
                                           ) * -1 + AngleToVector(tiltAngle)*currentSemiMajor;
-        return result;
     }
 
     void Update()

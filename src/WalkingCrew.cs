@@ -53,10 +53,9 @@ public class WalkingCrew : MonoBehaviour
     {
         if(CrewContainer)
         {
-            float angle = FiringAngle;
-            // Turning by (90 - angle) about -z equals turning by (angle - 90) about +z, so
-            // FiringAngle 0 gives -90 degrees.
-            CrewContainer.transform.rotation = Quaternion.AngleAxis(-1 * angle + 90 ,-1 * Vector3.forward*3);
+            // Turning by (90 - FiringAngle) about -z equals turning by (FiringAngle - 90) about +z,
+            // so FiringAngle 0 gives -90 degrees.
+            CrewContainer.transform.rotation = Quaternion.AngleAxis(-1 * FiringAngle + 90 ,-1 * Vector3.forward*3);
         }
     }
 }
